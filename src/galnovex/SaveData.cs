@@ -33,7 +33,7 @@ namespace galnovex
         public int smallPuzzleIndex = -1;
         public int curLang = 9;
 
-        public float levelRectPosition;
+        public Levels levelRectPosition;
         
         [Serializable]
         public class LevelStatusDictionary : SerializableDictionary<Int32, LevelStatus>

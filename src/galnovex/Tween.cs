@@ -81,7 +81,7 @@ namespace galnovex
 			}
 		}
 
-		public void addObjectTween(GameObject key, List<TweenParam> tweenParams, bool loop, float progress)
+		public void addObjectTween(GameObject key, List<TweenParam> tweenParams, bool loop = false, float progress = 0)
 		{
 			if (key == null)
 			{
