@@ -173,7 +173,7 @@ namespace Example
 		}
 
 		// An object under parent (a root when null); sprite renderers and images get blank art.
-		private static GameObject Make(string name, Transform parent, params Type[] components)
+		public static GameObject Make(string name, Transform parent, params Type[] components)
 		{
 			var go = new GameObject(name, components);
 			if (parent != null) go.transform.SetParent(parent, false);
@@ -182,13 +182,13 @@ namespace Example
 			return go;
 		}
 
-		private static T Make<T>(string name, Transform parent, params Type[] components) where T : Component
+		public static T Make<T>(string name, Transform parent, params Type[] components) where T : Component
 		{
 			return Make(name, parent, components.Concat(new[] { typeof(T) }).ToArray()).GetComponent<T>();
 		}
 
 		// Sets a field of a component as the scene would (private ones too, declared on a base class too).
-		private static T Set<T>(this T component, string field, object value) where T : Component
+		public static T Set<T>(this T component, string field, object value) where T : Component
 		{
 			for (Type t = component.GetType(); t != null; t = t.BaseType)
 			{
@@ -200,13 +200,13 @@ namespace Example
 			throw new MissingFieldException(component.GetType().Name, field);
 		}
 
-		private static GameObject At(this GameObject go, float x, float y)
+		public static GameObject At(this GameObject go, float x, float y)
 		{
 			go.transform.position = new Vector3(x, y, 0);
 			return go;
 		}
 
-		private static GameObject Off(this GameObject go)
+		public static GameObject Off(this GameObject go)
 		{
 			go.SetActive(false);
 			return go;
@@ -221,7 +221,7 @@ namespace Example
 		}
 
 		// An animator whose clips (one second each) are named as the states the code plays.
-		private static Animator Anim(GameObject go, params string[] states)
+		public static Animator Anim(GameObject go, params string[] states)
 		{
 			var animator = go.AddComponent<Animator>();
 			animator.runtimeAnimatorController = new RuntimeAnimatorController
@@ -231,14 +231,14 @@ namespace Example
 			return animator;
 		}
 
-		private static Sprite Blank(string name)
+		public static Sprite Blank(string name)
 		{
 			Sprite sprite = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f), 100);
 			sprite.name = name;
 			return sprite;
 		}
 
-		private static AudioClip Clip(string name, int seconds = 1)
+		public static AudioClip Clip(string name, int seconds = 1)
 		{
 			return AudioClip.Create(name, 44100 * seconds, 1, 44100, false);
 		}
