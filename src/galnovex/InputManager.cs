@@ -64,7 +64,7 @@ namespace galnovex
 
                             SendEvent("OnInputDown", current.clickedObject, current);
 
-                            if (!current.clickedObject)
+                            if (current.clickedObject)
                             {
                                 current.activeStartTime = Time.realtimeSinceStartup;
                             }
