@@ -10,5 +10,6 @@ public class ActionAttachObject : ActionBase
 		var tempPos = attachedObject.transform.position;
 		attachedObject.transform.parent = parentObject.transform;
 		attachedObject.transform.position = tempPos;
+		Finish();
 	}
 }

@@ -38,6 +38,7 @@ namespace galnovex
 				{
 					_animator.SetInteger(_paramName, _intParam);
 				}
+			Finish();
 		}
 	}
 }
