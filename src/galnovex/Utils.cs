@@ -5,94 +5,51 @@ namespace galnovex
 {
 	public static class Utils
 	{
-		public static void SetScaleX(Transform transform, float value)
+		public static void SetScaleX(Transform transform, float value) { transform.localScale = With(transform.localScale, 0, value); }
+
+		public static void SetScaleY(Transform transform, float value) { transform.localScale = With(transform.localScale, 1, value); }
+
+		public static void SetScaleZ(Transform transform, float value) { transform.localScale = With(transform.localScale, 2, value); }
+
+		public static void SetEulerX(Transform transform, float value) { transform.eulerAngles = With(transform.eulerAngles, 0, value); }
+
+		public static void SetEulerY(Transform transform, float value) { transform.eulerAngles = With(transform.eulerAngles, 1, value); }
+
+		public static void SetEulerZ(Transform transform, float value) { transform.eulerAngles = With(transform.eulerAngles, 2, value); }
+
+		// Material parameters: one component (x, y, z or r, g, b, a) of a vector or colour property of the
+		// first material.
+		public static void SetMParamX(GameObject obj, string prop, float value) { SetMParam(obj, prop, 0, value); }
+
+		public static void SetMParamY(GameObject obj, string prop, float value) { SetMParam(obj, prop, 1, value); }
+
+		public static void SetMParamZ(GameObject obj, string prop, float value) { SetMParam(obj, prop, 2, value); }
+
+		public static void SetMParamG(GameObject obj, string prop, float value) { SetMColor(obj, prop, 1, value); }
+
+		public static void SetMParamB(GameObject obj, string prop, float value) { SetMColor(obj, prop, 2, value); }
+
+		public static void SetMParamA(GameObject obj, string prop, float value) { SetMColor(obj, prop, 3, value); }
+
+		private static Vector3 With(Vector3 vector, int index, float value)
 		{
-			Vector3 scale = transform.localScale;
-			scale.x = value;
-			transform.localScale = scale;
+			vector[index] = value;
+			return vector;
 		}
 
-		public static void SetScaleY(Transform transform, float value)
-		{
-			Vector3 scale = transform.localScale;
-			scale.y = value;
-			transform.localScale = scale;
-		}
-
-		public static void SetScaleZ(Transform transform, float value)
-		{
-			Vector3 scale = transform.localScale;
-			scale.z = value;
-			transform.localScale = scale;
-		}
-
-		public static void SetEulerX(Transform transform, float value)
-		{
-			Vector3 euler = transform.eulerAngles;
-			euler.x = value;
-			transform.eulerAngles = euler;
-		}
-
-		public static void SetEulerY(Transform transform, float value)
-		{
-			Vector3 euler = transform.eulerAngles;
-			euler.y = value;
-			transform.eulerAngles = euler;
-		}
-
-		public static void SetEulerZ(Transform transform, float value)
-		{
-			Vector3 euler = transform.eulerAngles;
-			euler.z = value;
-			transform.eulerAngles = euler;
-		}
-
-		// Material parameters: one component of a vector or colour property of the first material.
-		public static void SetMParamX(GameObject obj, string prop, float value)
+		private static void SetMParam(GameObject obj, string prop, int index, float value)
 		{
 			Material material = obj.GetComponent<Renderer>().materials[0];
-			var vector = material.GetVector(prop);
-			vector.x = value;
+			Vector4 vector = material.GetVector(prop);
+			vector[index] = value;
 			material.SetVector(prop, vector);
 		}
 
-		public static void SetMParamY(GameObject obj, string prop, float value)
-		{
-			Material material = obj.GetComponent<Renderer>().materials[0];
-			var vector = material.GetVector(prop);
-			vector.y = value;
-			material.SetVector(prop, vector);
-		}
-
-		public static void SetMParamZ(GameObject obj, string prop, float value)
-		{
-			Material material = obj.GetComponent<Renderer>().materials[0];
-			var vector = material.GetVector(prop);
-			vector.z = value;
-			material.SetVector(prop, vector);
-		}
-
-		public static void SetMParamG(GameObject obj, string prop, float value)
+		private static void SetMColor(GameObject obj, string prop, int index, float value)
 		{
 			Material material = obj.GetComponent<Renderer>().materials[0];
 			Color color = material.GetColor(prop);
-			color.g = value;
-			material.SetColor(prop, color);
-		}
-
-		public static void SetMParamB(GameObject obj, string prop, float value)
-		{
-			Material material = obj.GetComponent<Renderer>().materials[0];
-			Color color = material.GetColor(prop);
-			color.b = value;
-			material.SetColor(prop, color);
-		}
-
-		public static void SetMParamA(GameObject obj, string prop, float value)
-		{
-			Material material = obj.GetComponent<Renderer>().materials[0];
-			Color color = material.GetColor(prop);
-			color.a = value;
+			color[index] = value;
 			material.SetColor(prop, color);
 		}
 

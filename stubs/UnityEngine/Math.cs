@@ -41,6 +41,12 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
+		public float this[int i]
+		{
+			get { return i == 0 ? x : i == 1 ? y : z; }
+			set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
+		}
+
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -134,6 +140,12 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
+		public float this[int i]
+		{
+			get { return i == 0 ? r : i == 1 ? g : i == 2 ? b : a; }
+			set { if (i == 0) r = value; else if (i == 1) g = value; else if (i == 2) b = value; else a = value; }
+		}
+
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
@@ -153,6 +165,12 @@ namespace UnityEngine
 		public float x, y, z, w;
 
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public float this[int i]
+		{
+			get { return i == 0 ? x : i == 1 ? y : i == 2 ? z : w; }
+			set { if (i == 0) x = value; else if (i == 1) y = value; else if (i == 2) z = value; else w = value; }
+		}
 
 		public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0); }
 		public static implicit operator Vector4(Vector2 v) { return new Vector4(v.x, v.y, 0, 0); }
