@@ -27,6 +27,9 @@ namespace Example
 				Transform items = Make("Items", pack.transform).transform;
 				for (int i = 0; i < 4; i++) Make("Piece" + (i + 1), items, typeof(SpriteRenderer)).At(i % 2 == 0 ? -1 : 1, i < 2 ? 1 : -1);
 			}
+			// The particles that get instantiated are prefabs too, so their copies show.
+			Resources.Register("Particles/Pop", Make("PopParticle", null, typeof(ParticleSystem)));
+			Resources.Register("Particles/Place", Make("PlaceParticle", null, typeof(ParticleSystem)));
 			SceneManager.sceneLoaded += OnSceneLoaded;
 		}
 
@@ -118,7 +121,7 @@ namespace Example
 				.Set("_puzzlePieceTemplate", Make("PieceTemplate", puzzle.transform, typeof(MeshRenderer), typeof(RendererLayer)).At(0, -100).transform)
 				.Set("_audioTakeItem", new[] { Clip("TakeItem") }).Set("_audioPutItem", new[] { Clip("PutItem") })
 				.Set("_audioBackItem", new[] { Clip("BackItem") }).Set("_audioPuzzleFinish", Clip("PuzzleFinish"))
-				.Set("_itemOnPlaceParticle", new[] { Make("PlaceParticle", puzzle.transform, typeof(ParticleSystem)).Off().transform });
+				.Set("_itemOnPlaceParticle", new[] { ((GameObject)Resources.Load("Particles/Place")).transform });
 
 			var ingame = Make<IngameUI>("IngameUI", null, UI);
 			GameObject side = Make("SidePanel", ingame.transform, UI);
@@ -166,7 +169,7 @@ namespace Example
 			var baloon = Make<Baloon>("Baloon", level, typeof(SpriteRenderer), typeof(BoxCollider2D));
 			baloon.gameObject.At(0, -3);
 			Anim(baloon.gameObject, "Baloon_Pop");
-			baloon.destroyParticle = Make("PopParticle", level, typeof(ParticleSystem)).Off();
+			baloon.destroyParticle = (GameObject)Resources.Load("Particles/Pop");
 			baloon.destroySound = Clip("Pop");
 			baloon.animPlay = "Baloon_Pop";
 			foreach (BoxCollider2D box in level.GetComponentsInChildren<BoxCollider2D>(true)) box.isTrigger = true;
