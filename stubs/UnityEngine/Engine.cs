@@ -11,7 +11,6 @@ namespace UnityEngine
 	internal sealed class SceneData
 	{
 		internal readonly string name;
-		internal bool loaded = true;
 
 		internal SceneData(string name) { this.name = name; }
 	}

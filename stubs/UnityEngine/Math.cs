@@ -39,7 +39,7 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
+		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public float this[int i]
 		{
@@ -53,7 +53,6 @@ namespace UnityEngine
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -148,7 +147,6 @@ namespace UnityEngine
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		public static bool operator ==(Color l, Color r) { return l.r == r.r && l.g == r.g && l.b == r.b && l.a == r.a; }
 		public static bool operator !=(Color l, Color r) { return !(l == r); }
@@ -184,10 +182,6 @@ namespace UnityEngine
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
 		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
 	}
 
 	public static class Mathf
@@ -200,10 +194,7 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
-		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 
 		public static bool Approximately(float a, float b)
@@ -224,6 +215,5 @@ namespace UnityEngine
 		// Float range: both ends inclusive.
 		public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
 
-		public static float value { get { return (float)_random.NextDouble(); } }
 	}
 }

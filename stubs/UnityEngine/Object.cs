@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return _name; } set { _name = value; } }
 
-		public int GetInstanceID() { return id; }
-
 		public static bool operator ==(Object a, Object b)
 		{
 			bool aNull = a is null || a.destroyed;
@@ -194,8 +192,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
 		// An active object by name, or by path ("Root/Child/...") from a root.
 		public static GameObject Find(string name)
 		{
@@ -269,7 +265,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return live; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -294,8 +289,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName)) c.done = true;
 		}
-
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
 		public void StopAllCoroutines()
 		{

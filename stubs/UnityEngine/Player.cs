@@ -87,7 +87,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeScale { get; set; } = 1;
-		public static int frameCount { get { return Player.Frame; } }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -103,7 +102,6 @@ namespace UnityEngine
 	{
 		// Set by the host (stand-in only): the fingers now on the screen; none means no finger down.
 		public static Touch[] touches { get; set; } = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
 	}
 
 	public static class Screen
@@ -142,7 +140,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
 	}

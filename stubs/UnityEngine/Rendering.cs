@@ -127,7 +127,6 @@ namespace UnityEngine
 		public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name), null); }
 
 		public void SetTextureOffset(string name, Vector2 value) { _properties[Shader.PropertyToID(name + "_ST.offset")] = value; }
-		public Vector2 GetTextureOffset(string name) { return Get(Shader.PropertyToID(name + "_ST.offset"), Vector2.zero); }
 		public void SetTextureScale(string name, Vector2 value) { _properties[Shader.PropertyToID(name + "_ST.scale")] = value; }
 		public Vector2 GetTextureScale(string name) { return Get(Shader.PropertyToID(name + "_ST.scale"), Vector2.one); }
 	}
@@ -157,7 +156,6 @@ namespace UnityEngine
 		public Color[] GetPixels(int miplevel) { return (Color[])_pixels.Clone(); }
 		public void SetPixels(Color[] colors) { _pixels = (Color[])colors.Clone(); }
 		public Color GetPixel(int x, int y) { return _pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color color) { _pixels[y * width + x] = color; }
 		public void Apply() { }
 
 		internal override Object CloneAsset()

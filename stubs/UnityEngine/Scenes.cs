@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : 0; } }
 	}
 }
 
@@ -25,7 +24,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { this.data = data; }
 
 		public string name { get { return data == null ? null : data.name; } }
-		public bool isLoaded { get { return data != null && data.loaded; } }
 
 		public GameObject[] GetRootGameObjects()
 		{
@@ -88,7 +86,6 @@ namespace UnityEngine.SceneManagement
 				{
 					if (go && go.transform.parent == null && go.sceneData != Engine.dontDestroyScene && !go.isAsset) Engine.DestroyNow(go);
 				}
-				foreach (SceneData s in Engine.loadedScenes) s.loaded = false;
 				Engine.loadedScenes.Clear();
 			}
 			var scene = new SceneData(name);
@@ -117,7 +114,6 @@ namespace UnityEngine.SceneManagement
 			SceneData scene = Engine.loadedScenes.FirstOrDefault(s => s.name == name);
 			if (scene == null) return;
 			foreach (GameObject go in new Scene(scene).GetRootGameObjects()) Engine.DestroyNow(go);
-			scene.loaded = false;
 			Engine.loadedScenes.Remove(scene);
 			if (Engine.activeScene == scene) Engine.activeScene = Engine.loadedScenes.FirstOrDefault() ?? new SceneData(string.Empty);
 		}

@@ -53,8 +53,6 @@ namespace UnityEngine
 			_parent.children.Add(this);
 		}
 
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
-
 		public Transform Find(string path)
 		{
 			Transform t = this;
@@ -86,12 +84,6 @@ namespace UnityEngine
 		{
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return _localRotation.eulerAngles; }
-			set { _localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale
