@@ -78,21 +78,28 @@ public class ComponentTests
 		Assert.False(child.activeSelf);
 	}
 
-	[Fact]
-	public void CollideDispatcherForwardsAHitToItsTarget()
+	// A target that notes the collision messages it is sent.
+	private class Hits : MonoBehaviour
 	{
-		GameObject off = Scenes.Make("Off", null).Off();
-		Game.Set.SpaceRoot = Scenes.Make<SpaceRoot>("Space", off.transform).Set("_logic", Scenes.Make<Logic>("Logic", off.transform));
-		var target = Scenes.Make<CollideActionController>("Target", null).Set("_colliders", new Collider2D[0]);
-		GameObject star = Scenes.Make("Star", null).Off();
-		Scenes.Make<ActionActivateObject>("Show", target.transform).target = star;
+		public string got = "";
+		private void OnCollisionEnter2D(Collision2D c) { got += "E"; }
+		private void OnCollisionStay2D(Collision2D c) { got += "S"; }
+		private void OnCollisionExit2D(Collision2D c) { got += "X"; }
+	}
+
+	[Fact]
+	public void CollideDispatcherForwardsEnterStayAndExitToItsTarget()
+	{
+		var target = Scenes.Make<Hits>("Target", null);
 		GameObject box = Scenes.Make<CollideDispatcher>("Box", null, typeof(BoxCollider2D)).Set("_target", target.transform).gameObject.At(0, 3);
 		Scenes.Make("Wall", null, typeof(BoxCollider2D));
 		Frame();
-		Assert.False(star.activeSelf);
 		box.At(0, 0.5f);
 		Frame();
-		Assert.True(star.activeSelf);
+		Frame();
+		box.At(0, 3);
+		Frame();
+		Assert.Equal("ESX", target.got);
 	}
 
 	[Fact]
