@@ -136,7 +136,8 @@ namespace Example
 			string line = path + " " + V(p.x, p.y, p.z);
 			if (Game.SpaceRoot && Game.SpaceRoot.Camera)
 			{
-				Vector3 s = Game.SpaceRoot.Camera.WorldToScreenPoint(p);
+				// UI objects are seen through the UI camera, the rest through the active one.
+				Vector3 s = (t is RectTransform ? Game.SpaceRoot.UICamera : Game.SpaceRoot.Camera).WorldToScreenPoint(p);
 				line += " screen " + V(s.x, s.y);
 			}
 			Console.WriteLine(line);
