@@ -18,10 +18,7 @@ namespace AppStore
 			Console.WriteLine("[Billing] Purchase " + productId + ": " + (paid ? "paid" : "unpaid"));
 			if (paid)
 			{
-				lock (Owned)
-				{
-					Owned.Add(productId);
-				}
+				Owned.Add(productId);
 			}
 			if (onResult != null)
 			{
@@ -31,20 +28,14 @@ namespace AppStore
 
 		public static bool IsOwned(string productId)
 		{
-			lock (Owned)
-			{
-				return Owned.Contains(productId);
-			}
+			return Owned.Contains(productId);
 		}
 
 		// Stand-in only, for the tests: back to unpaid with nothing owned.
 		internal static void Reset()
 		{
 			AnswerPaid = false;
-			lock (Owned)
-			{
-				Owned.Clear();
-			}
+			Owned.Clear();
 		}
 	}
 }
