@@ -1,6 +1,6 @@
 // The host's commands: a stand-in for the player's finger, the UI's buttons and drags, and a look at the
 // scene. wait S; touch X Y; move X Y; release; click PATH METHOD [ARG]; drag PATH X Y; tree.
-// Each command but wait runs one frame after it.
+// Each command but wait runs one frame after it; release runs one more, for the touch that ends.
 using System;
 using System.Globalization;
 using galnovex;
@@ -56,7 +56,7 @@ namespace Example
 					var touch = new Touch { position = new Vector2(F(a[1]), F(a[2])), phase = a[0] == "touch" ? TouchPhase.Began : TouchPhase.Moved, fingerId = 0 };
 					return () => Input.touches = new[] { touch };
 				case "release 0":
-					return () => Input.touches = new Touch[0];
+					return Release;
 				case "click 2":
 				case "click 3":
 					object arg = a.Length > 3 ? Arg(a[3]) : null;
@@ -68,6 +68,19 @@ namespace Example
 					return Tree;
 			}
 			return null;
+		}
+
+		// A lifted finger: as in the engine, its last touch is reported in phase Ended for one frame, then none.
+		private static void Release()
+		{
+			if (Input.touches.Length > 0)
+			{
+				Touch ended = Input.touches[0];
+				ended.phase = TouchPhase.Ended;
+				Input.touches = new[] { ended };
+				Player.Step(Player.FrameTime);
+			}
+			Input.touches = new Touch[0];
 		}
 
 		private static float F(string s) { return float.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture); }

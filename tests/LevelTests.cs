@@ -30,9 +30,11 @@ public class LevelTests
 		return (int)((x / 6.6667f + 1) * 512) + " " + (int)((y / 5 + 1) * 384);
 	}
 
-	private static void Tap(float x, float y, string hold = "0.1")
+	private static void Tap(float x, float y, string hold = null)
 	{
-		Boot.Do("touch " + P(x, y), "wait " + hold, "release");
+		Boot.Do("touch " + P(x, y));
+		if (hold != null) Boot.Do("wait " + hold);
+		Boot.Do("release");
 	}
 
 	private static GameObject Lv(string name)
