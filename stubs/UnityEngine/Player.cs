@@ -123,7 +123,7 @@ namespace UnityEngine
 
 		// Where saves go (stand-in only: settable, so a test or the host can point it elsewhere).
 		public static string persistentDataPath { get; set; } =
-			Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "com.example.game");
+			Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "com.example.game");
 
 		// The last address handed to the phone's browser or store (stand-in only).
 		public static string lastOpenedURL { get; private set; }
