@@ -99,18 +99,26 @@ public class ControllerTests
 		Done();
 	}
 
-	[Fact]
-	public void DirtIsCleanedUnderTheRagAndFadesOnceEnoughIsClean()
+	// A 64 x 64 dirt at the screen's middle, with a 64 x 64 rag.
+	private DirtActionController Dirt()
 	{
 		var rag = new Texture2D(64, 64);
 		rag.SetPixels(Enumerable.Repeat(Color.white, 64 * 64).ToArray());
 		var c = Stage<DirtActionController>(typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource));
-		SpriteRenderer dirt = c.GetComponent<SpriteRenderer>();
-		AudioSource sound = c.GetComponent<AudioSource>();
-		sound.clip = Scenes.Clip("Rub", 9);
-		c.Set("_dirtRenderer", dirt).Set("_audioSource", sound).Set("_ragRenderer", Scenes.Make<SpriteRenderer>("Rag", _level));
+		c.GetComponent<AudioSource>().clip = Scenes.Clip("Rub", 9);
+		c.Set("_dirtRenderer", c.GetComponent<SpriteRenderer>()).Set("_audioSource", c.GetComponent<AudioSource>())
+			.Set("_ragRenderer", Scenes.Make<SpriteRenderer>("Rag", _level));
 		_level.Find("Rag").GetComponent<SpriteRenderer>().sprite = Sprite.Create(rag, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f), 100);
 		Play();
+		return c;
+	}
+
+	[Fact]
+	public void DirtIsCleanedUnderTheRagAndFadesOnceEnoughIsClean()
+	{
+		var c = Dirt();
+		SpriteRenderer dirt = c.GetComponent<SpriteRenderer>();
+		AudioSource sound = c.GetComponent<AudioSource>();
 		Boot.Do("touch 535 384", "wait 2");
 		var mask = (Texture2D)dirt.material.GetTexture("_MaskTex");
 		Assert.True(mask.GetPixel(50, 30).a > 0.9f);
@@ -121,6 +129,16 @@ public class ControllerTests
 		Assert.True(dirt.material.GetColor("_Color").a < 0.1f);
 		Assert.False(sound.isPlaying);
 		Done();
+	}
+
+	[Fact]
+	public void DirtCleanOnlyInItsLowerLeftIsNotEnough()
+	{
+		var mask = (Texture2D)Dirt().GetComponent<SpriteRenderer>().material.GetTexture("_MaskTex");
+		Boot.Do("touch 499 372", "wait 2");
+		// Pixels 0 to 47 on both axes are clean: 56% of the dirt.
+		Assert.True(mask.GetPixel(47, 47).a > 0.9f && mask.GetPixel(48, 48).a < 0.9f);
+		Done(false);
 	}
 
 	[Fact]

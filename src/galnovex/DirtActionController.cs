@@ -44,8 +44,8 @@ namespace galnovex
 
 				int textureWidth = (int)_dirtRenderer.sprite.rect.width;
 				int textureHeight = (int)_dirtRenderer.sprite.rect.height;
-				int stepX = textureWidth / (_gridSize + 1);
-				int stepY = textureHeight / (_gridSize + 1);
+				int stepX = textureWidth / _gridSize;
+				int stepY = textureHeight / _gridSize;
 
 				int zeroCount = 0;
 				for (int y = 0; y < _gridSize; y++)
