@@ -188,7 +188,8 @@ public class ControllerTests
 		Circle[] circles = { Scenes.Make<Circle>("A", _level, typeof(BoxCollider2D)), Scenes.Make<Circle>("B", _level, typeof(BoxCollider2D)) };
 		c.Set("_circles", circles);
 		circles[0].gameObject.At(-1, 0).transform.eulerAngles = new Vector3(0, 0, 90);
-		circles[1].gameObject.At(1, 0).transform.eulerAngles = new Vector3(0, 0, 90);
+		// B's angle carries float residue, as a scene's saved angle can: one turn still makes it upright.
+		circles[1].gameObject.At(1, 0).transform.eulerAngles = new Vector3(0, 0, 90.00001f);
 		Play();
 		Boot.Do("touch 435 384", "release", "touch 589 384", "release", "wait 0.5");
 		Assert.Equal(0, circles[0].transform.rotation.z);

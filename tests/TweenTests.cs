@@ -61,6 +61,33 @@ public class TweenTests
 	}
 
 	[Fact]
+	public void ParamsOfOneTypeRunInTurnAndAStartedTweenLeavesTheOthersInPlace()
+	{
+		// A play-once param, then another of the same type: the second still runs after the first.
+		_tween.addObjectTween(_obj, new List<TweenParam>
+		{
+			new TweenParam { type = TweenType.X, endTime = 1, initValue = 0, endValue = 1, offsetType = OffsetType.GLOBAL, playOnce = true },
+			new TweenParam { type = TweenType.X, initTime = 1, endTime = 2, initValue = 1, endValue = 5, offsetType = OffsetType.GLOBAL }
+		});
+		_tween.update(1.5f);
+		Assert.Equal(3, _obj.transform.position.x, 3);
+
+		// A tween started halfway through moves only its own object.
+		var other = new GameObject("Other", typeof(SpriteRenderer));
+		_tween.addObjectTween(other, new List<TweenParam>
+		{
+			new TweenParam { type = TweenType.Y, endTime = 2, initValue = 0, endValue = 4, offsetType = OffsetType.GLOBAL },
+			new TweenParam { type = TweenType.RMATPARAM, endTime = 2, initValue = 0, endValue = 0.5f, data = "_Color", offsetType = OffsetType.GLOBAL }
+		}, false, 0.5f);
+		Assert.Equal(3, _obj.transform.position.x, 3);
+		Assert.Equal(2, other.transform.position.y, 3);
+		// The red channel of a material colour moves its red, not its alpha.
+		Color color = other.GetComponent<Renderer>().materials[0].GetColor("_Color");
+		Assert.Equal(0.25f, color.r, 3);
+		Assert.Equal(1, color.a, 3);
+	}
+
+	[Fact]
 	public void LinesPassThroughTheirPointsAndCloseToTheStart()
 	{
 		var points = new List<Vector2> { new Vector2(0, 0), new Vector2(3, 0), new Vector2(3, 4) };

@@ -72,7 +72,7 @@ namespace galnovex
         private bool CheckForMatch()
         {
             return System.Array.Find(_circles, 
-                c => !Mathf.Approximately(c.transform.rotation.z % 360f, 0f)) == null;
+                c => !Mathf.Approximately(Mathf.Round(c.transform.eulerAngles.z) % 360f, 0f)) == null;
         }
         
         private enum State

@@ -73,11 +73,11 @@ namespace galnovex
 
 			tweensData[key].maxTime = maxTime;
 			tweensData[key].loop = loop;
-			tweensData[key].curTime = 0;
+			tweensData[key].curTime = progress * maxTime;
 
 			if (Application.isPlaying)
 			{
-				update(progress * maxTime);
+				newData.paramHolder.update(newData.curTime);
 			}
 		}
 
@@ -162,7 +162,7 @@ namespace galnovex
 				 }
 				, new _TweenCallbacks{ setCallback = delegate(float value, object data) {
 						string matProp = data as String;
-						Utils.SetMParamA(key, matProp, value);
+						Utils.SetMParamR(key, matProp, value);
 					}
 					, getCallback = delegate(object data)
 					{
@@ -355,6 +355,7 @@ namespace galnovex
 							if (param.playOnce)
 							{
 								data.data.Remove(param);
+								--data.curParam;
 							}
 							++data.curParam;
 						}

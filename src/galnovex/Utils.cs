@@ -25,6 +25,8 @@ namespace galnovex
 
 		public static void SetMParamZ(GameObject obj, string prop, float value) { SetMParam(obj, prop, 2, value); }
 
+		public static void SetMParamR(GameObject obj, string prop, float value) { SetMColor(obj, prop, 0, value); }
+
 		public static void SetMParamG(GameObject obj, string prop, float value) { SetMColor(obj, prop, 1, value); }
 
 		public static void SetMParamB(GameObject obj, string prop, float value) { SetMColor(obj, prop, 2, value); }

@@ -196,6 +196,7 @@ namespace UnityEngine
 		public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Round(float f) { return (float)Math.Round(f); }
 
 		public static bool Approximately(float a, float b)
 		{
