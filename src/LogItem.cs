@@ -35,6 +35,6 @@ public class LogItem : MonoBehaviour
     //---
     public void OnClick()
     {
-        OnItemClick(_logEntry);
+        if (OnItemClick != null) OnItemClick(_logEntry);
     }
 }

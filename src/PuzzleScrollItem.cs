@@ -72,6 +72,6 @@ public class PuzzleScrollItem : MonoBehaviour
     //---
     public void OnClick()
     {
-        OnItemClick(this);
+        if (OnItemClick != null) OnItemClick(this);
     }
 }

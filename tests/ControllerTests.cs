@@ -135,7 +135,7 @@ public class ControllerTests
 	public void DirtCleanOnlyInItsLowerLeftIsNotEnough()
 	{
 		var mask = (Texture2D)Dirt().GetComponent<SpriteRenderer>().material.GetTexture("_MaskTex");
-		Boot.Do("touch 499 372", "wait 2");
+		Boot.Do("touch 500 372", "wait 2");
 		// Pixels 0 to 47 on both axes are clean: 56% of the dirt.
 		Assert.True(mask.GetPixel(47, 47).a > 0.9f && mask.GetPixel(48, 48).a < 0.9f);
 		Done(false);

@@ -31,7 +31,7 @@ public class MenuTests
 
 		Boot.Do(L + "2 OnChooseLevel", "wait 3");
 		Assert.Equal(Levels.Level2, Game.UserPref.Data.levelRectPosition);
-		Assert.Equal(0.1f, Game.Music.GetComponent<AudioSource>().volume, 3);
+		Assert.False(Game.Music.IsMusicPlaying());
 		Assert.Contains("Start Level + 2", Boot.Log.ToString());
 
 		Boot.Start(keepSave: true);
@@ -165,7 +165,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void MusicFadesInARandomTrackAndFadesDownWhenStopped()
+	public void MusicFadesInARandomTrackAndFadesOutWhenStopped()
 	{
 		Boot.Start();
 		AudioSource music = Game.Music.GetComponent<AudioSource>();
@@ -180,7 +180,8 @@ public class MenuTests
 
 		Game.Music.StopMusic();
 		Boot.Do("wait 1.6");
-		Assert.Equal(0.1f, music.volume, 3);
+		Assert.Equal(0f, music.volume);
+		Assert.False(music.isPlaying);
 	}
 
 	[Fact]

@@ -148,7 +148,7 @@ namespace galnovex
 					row++;
 				}
 				
-				int px = (int)ragPixelPos.x - x + (int)ragPivot.x;
+				int px = (int)ragPixelPos.x + x - (int)ragPivot.x;
 				int py = (int)ragPixelPos.y + row - (int)ragPivot.y;
 				
 				if (px < 0 || py < 0 || px >= dirtW || py >= dirtH)

@@ -19,6 +19,10 @@ namespace galnovex
             {
                 Game.Set.Music = this;
             }
+            else
+            {
+                Destroy(gameObject);
+            }
         }
 
         public void PlayMusic()
@@ -39,7 +43,7 @@ namespace galnovex
         public void StopMusic()
         {
             StopAllCoroutines();
-            StartCoroutine(FadeSound(0.1f, 1.5f));
+            StartCoroutine(FadeSound(0.0f, 1.5f));
         }
 
         public bool IsMusicPlaying()

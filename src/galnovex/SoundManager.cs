@@ -33,6 +33,10 @@ namespace galnovex
             {
                 Game.Set.Sound = this;
             }
+            else
+            {
+                Destroy(gameObject);
+            }
         }
     }
 }

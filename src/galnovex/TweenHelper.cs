@@ -169,6 +169,7 @@ namespace galnovex
 			if (points.Count < 2)
 			{
 				Debug.LogError("createSpline - not enough points");
+				return new List<TweenParam>();
 			}
 
 			List<TweenParam> result = new List<TweenParam>();
