@@ -191,9 +191,9 @@ public class Advertising : Singleton<Advertising>
 			int index = _adsIndex % readyAdsUnit.Count;
 			_adsIndex += 1;
 			
-			var unitAl = readyAdsUnit[index];
-			Game.Analytics.LogEvent("ADS", "Show Ads. Type - " + unitAl.GetType().Name, "", 0);
-			unitAl.ShowAds();
+			var unit = readyAdsUnit[index];
+			Game.Analytics.LogEvent("ADS", "Show Ads. Type - " + unit.GetType().Name, "", 0);
+			unit.ShowAds();
 
 			_toAdsCount = 0;
 			_toAdsTime = Time.time;

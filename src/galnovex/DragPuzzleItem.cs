@@ -39,8 +39,8 @@ namespace galnovex
 
         public void OnEnable()
         {
-            var _image = GetComponent<UnityEngine.UI.Image>();
-            _image.color = new Color();
+            var image = GetComponent<UnityEngine.UI.Image>();
+            image.color = new Color();
         }
 
         //---
@@ -186,11 +186,11 @@ namespace galnovex
             {
                 CatchInputs(true);
                 _dragState = ItemState.Wait;
-                StartCoroutine("SmartWait", TIME_TO_DARG_BACK);
+                StartCoroutine("SmartWait", TIME_TO_DRAG_BACK);
             }
         }
 
-        private const float TIME_TO_DARG_BACK = 0.1f;
+        private const float TIME_TO_DRAG_BACK = 0.1f;
 
         //---
         private void SetDraggedPosition(PointerEventData data)

@@ -141,7 +141,7 @@ namespace galnovex
         }
 
         private RaycastHit2D[] _raycastHitCache = new RaycastHit2D[10];
-        private List<OrderData> _orderDataCaсhe = new List<OrderData>();
+        private List<OrderData> _orderDataCache = new List<OrderData>();
 
         private OrderData GetOrderData(GameObject obj, int index)
         {
@@ -160,10 +160,10 @@ namespace galnovex
 
         private GameObject GetFrontmostRaycastHit(Vector2 pos)
         {
-            _orderDataCaсhe.Clear();
+            _orderDataCache.Clear();
 
-            Vector3 _wp = _camera.ScreenToWorldPoint(pos);
-            int hitCount = Physics2D.LinecastNonAlloc(_wp, _wp, _raycastHitCache);
+            Vector3 worldPoint = _camera.ScreenToWorldPoint(pos);
+            int hitCount = Physics2D.LinecastNonAlloc(worldPoint, worldPoint, _raycastHitCache);
             RaycastHit2D[] hits = _raycastHitCache.Take(hitCount).Where(x => x.collider.isTrigger).ToArray();
 
             if (hits.Length == 0)
@@ -174,10 +174,10 @@ namespace galnovex
             for (int i = 0; i < hits.Length; i++)
             {
                 OrderData current = GetOrderData(hits[i].collider.gameObject, i);
-                _orderDataCaсhe.Add(current);
+                _orderDataCache.Add(current);
             }
 
-            _orderDataCaсhe.Sort((x, y) =>
+            _orderDataCache.Sort((x, y) =>
             {
                 int temp = y._layer.CompareTo(x._layer);
                 if (temp == 0)
@@ -187,7 +187,7 @@ namespace galnovex
                 return temp;
             });
 
-            int index = _orderDataCaсhe.First()._index;
+            int index = _orderDataCache.First()._index;
 
             return hits[index].collider.gameObject;
         }

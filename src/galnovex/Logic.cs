@@ -39,7 +39,7 @@ namespace galnovex
                 return;
             }
 
-            UpdateHotify();
+            UpdateNotify();
         }
 
         public void OnActionStarted(ActionControllerBase controller)
@@ -79,7 +79,7 @@ namespace galnovex
             _timeToNotify = _timeInterval;
         }
 
-        private void UpdateHotify()
+        private void UpdateNotify()
         {
             _timeToNotify -= Time.deltaTime;
             if (_timeToNotify > 0)

@@ -97,33 +97,32 @@ namespace galnovex
             puzzlePack.localPosition = Vector3.zero;
             puzzlePack.gameObject.SetActive(true);
 
-            Transform item = puzzlePack.Find("Items");
+            Transform items = puzzlePack.Find("Items");
 
-            _itemToPlace = item.childCount;
+            _itemToPlace = items.childCount;
             freeButtons.RemoveRange(_itemToPlace, freeButtons.Count - _itemToPlace);
 
             _activePuzzleButtons = freeButtons.ToList();
 
-            foreach (Transform puzzleItem in item)
+            foreach (Transform puzzleItem in items)
             {
-                Transform daddy = puzzleItem;
-                SpriteRenderer spriteRenderer = daddy.GetComponent<SpriteRenderer>();
+                SpriteRenderer spriteRenderer = puzzleItem.GetComponent<SpriteRenderer>();
                 Transform puzzle = GameObject.Instantiate(_puzzlePieceTemplate);
                 puzzle.transform.parent = puzzleCamera.transform;
 
                 float width = spriteRenderer.sprite.rect.width;
                 float height = spriteRenderer.sprite.rect.height;
 
-                float x = width / (spriteRenderer.sprite.pixelsPerUnit) * daddy.lossyScale.x;
-                float z = height / (spriteRenderer.sprite.pixelsPerUnit) * daddy.lossyScale.y;
+                float scaleX = width / (spriteRenderer.sprite.pixelsPerUnit) * puzzleItem.lossyScale.x;
+                float scaleY = height / (spriteRenderer.sprite.pixelsPerUnit) * puzzleItem.lossyScale.y;
 
-                puzzle.transform.localScale = new Vector3(x, z, 0);
+                puzzle.transform.localScale = new Vector3(scaleX, scaleY, 0);
 
                 float startX = camera.transform.position.x - cameraHeadWidth;
                 float startY = camera.transform.position.y + cameraHeadHeight;
 
-                float targetX = daddy.position.x - puzzle.transform.lossyScale.x / 2.0f;
-                float targetY = daddy.position.y + puzzle.transform.lossyScale.y / 2.0f;
+                float targetX = puzzleItem.position.x - puzzle.transform.lossyScale.x / 2.0f;
+                float targetY = puzzleItem.position.y + puzzle.transform.lossyScale.y / 2.0f;
 
                 Renderer r = puzzle.GetComponent<Renderer>();
                 Material material = r.materials[0];
@@ -144,14 +143,14 @@ namespace galnovex
                 freeButtons.RemoveAt(rand);
 
                 Vector2 scaleOverride = new Vector2(1,1);
-                PuzzleItem comp = daddy.GetComponent<PuzzleItem>();
+                PuzzleItem comp = puzzleItem.GetComponent<PuzzleItem>();
                 if(comp != null)
                 {
                     scaleOverride = comp.scaleKoef;
                 }
 
                 button.gameObject.SetActive(true);
-                button.InitItem(puzzle, daddy.position, scaleOverride);
+                button.InitItem(puzzle, puzzleItem.position, scaleOverride);
 
                 spriteRenderer.gameObject.SetActive(false);
             }
