@@ -14,7 +14,7 @@ namespace galnovex
 		{
 			if (_clone != null)
 			{
-				Transform clone = GameObject.Instantiate(_clone, _targetPosition.position, _targetPosition.rotation) as Transform;
+				Transform clone = GameObject.Instantiate(_clone, _targetPosition.position, _targetPosition.rotation);
 				clone.gameObject.SetActive(true);
 			}
 

@@ -53,8 +53,6 @@ namespace galnovex
 		
 		public void OnChooseLevel(int curLevel)
 		{
-			string lvlName = string.Format("Level{0}", curLevel);
-			RectTransform lvlTransform = _levelScrollRect.content.transform.Find(lvlName) as RectTransform;
 			Debug.Log(_levelScrollRect.normalizedPosition.x);
 
 			bool opened = Singleton<GiftManager>.Instance.IsLevelOpen(curLevel);
@@ -63,7 +61,6 @@ namespace galnovex
 				return;
 			}
 
-			Vector2 newPos = _levelScrollRect.normalizedPosition;
 			Game.UserPref.Data.levelRectPosition = (Levels)curLevel;
 			Game.UserPref.Save();
 

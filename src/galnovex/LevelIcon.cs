@@ -47,10 +47,10 @@ namespace galnovex
 
 		public void OnChooseLevel()
 		{
-			bool opened = Singleton<GiftManager>.Instance.IsLevelOpen((int)_levelIndex);
+			bool opened = Singleton<GiftManager>.Instance.IsLevelOpen(_levelIndex);
 			if (!opened) return;
 			
-			Game.MenuRoot.Pages.ChooseLevel.OnChooseLevel((int)_levelIndex);
+			Game.MenuRoot.Pages.ChooseLevel.OnChooseLevel(_levelIndex);
 		}
 		
 	}

@@ -112,8 +112,7 @@ namespace galnovex
                 bool allowed = c.StageOrder == _curStageOrder;
                 if (!c.IsPermanent)
                 {
-                    bool awake = allowed;
-                    c.IsAwake = awake;
+                    c.IsAwake = allowed;
 
                     result |= allowed;
                 }

@@ -52,7 +52,7 @@ namespace galnovex
 
         public void FreezeScreen()
         {
-            float s = (float)Screen.height / (float)Screen.width;
+            float s = (float)Screen.height / Screen.width;
             _renderTexture = RenderTexture.GetTemporary(Screen.width, Screen.height);
             _background.material.mainTexture = _renderTexture;
             Utils.SetScaleY(_background.transform, s * _background.transform.localScale.y);
@@ -78,7 +78,7 @@ namespace galnovex
             Camera camera = Game.SpaceRoot.Camera;
             Camera puzzleCamera = Game.SpaceRoot.PuzzleCamera;
 
-            float y = (float)Screen.height / (float)Screen.width;
+            float y = (float)Screen.height / Screen.width;
             float cameraHeadWidth = (camera.orthographicSize * 1f) / y;
             float cameraHeadHeight = cameraHeadWidth * y;
 
@@ -171,7 +171,7 @@ namespace galnovex
             string path = smallPuzzle ? "SmallPuzzles/" : "Puzzles/";
             path += index.ToString();
             Debug.Log("Loading from prefab puzzle - " + path);
-            Object resource = Resources.Load(path, typeof(GameObject)) as Object;
+            Object resource = Resources.Load(path, typeof(GameObject));
             if (resource == null)
             {
                 Debug.LogError("Can't load resource");
@@ -197,8 +197,7 @@ namespace galnovex
             if (_itemOnPlaceParticle.Length > 0)
             {
                 int rand = UnityEngine.Random.Range(0, _itemOnPlaceParticle.Length);
-                Vector3 partPos = new Vector3(item.transform.position.x, item.transform.position.y, item.transform.position.z);
-                Instantiate(_itemOnPlaceParticle[rand], partPos, Quaternion.identity);
+                Instantiate(_itemOnPlaceParticle[rand], item.position, Quaternion.identity);
             }
 
             if (_audioPutItem.Length > 0)

@@ -91,7 +91,7 @@ namespace galnovex
 
 		public void ShowFinal(string animalName, AudioClip animalSound)
 		{
-			Game.UserPref.Data.SetLevelPassed((int)_currentLevel);
+			Game.UserPref.Data.SetLevelPassed(_currentLevel);
 			Game.UserPref.Save();
 			_finalBackground.gameObject.SetActive(true);
 			IngameMenu.ShowFinal(animalName, animalSound);

@@ -35,13 +35,13 @@ namespace galnovex
 
 			if (param.offsetType == OffsetType.LOCAL)
 			{
-				float val = funcs[(int)param.type].getCallback(param.data);
+				float val = funcs[index].getCallback(param.data);
 				result.initialValue += val;
 				result.endValue += val;
 			}
 
 			result.playOnce = param.playOnce;
-			result.callback = funcs[(int)param.type].setCallback;
+			result.callback = funcs[index].setCallback;
 			result.easingFunc = param.easing;
 
 

@@ -192,7 +192,7 @@ namespace galnovex
 				for (int j = 0; j < innerNum; ++j)
 				{
 					float t = j / (float)innerNum;
-					Vector2 curPoint = catmullRom(new Vector2(p0.x, p0.y), new Vector2(p1.x, p1.y), new Vector2(p2.x, p2.y), new Vector2(p3.x, p3.y), t);
+					Vector2 curPoint = catmullRom(p0, p1, p2, p3, t);
 
 					if (prevPoint != null)
 					{
