@@ -31,7 +31,7 @@ namespace galnovex
         public bool liteDrag = true;
 
         public int smallPuzzleIndex = -1;
-        public int curLang = 9;
+        public int curLang = (int)Localization.Language.English;
 
         public Levels levelRectPosition;
         
