@@ -18,14 +18,14 @@ public class TiledSprite : MonoBehaviour
 
   private void Update()
   {
-    Vector2 unscale = _renderer.sharedMaterial.mainTextureScale;
+    Vector2 textureScale = _renderer.sharedMaterial.mainTextureScale;
 
     float xTiling = _tileX
       ? (transform.lossyScale.x)
-      : unscale.x;
+      : textureScale.x;
     float yTiling = _tileY
       ? (transform.lossyScale.y)
-      : unscale.y;
+      : textureScale.y;
 
     // Writes the shared material, so every renderer using it gets this tiling.
     _renderer.sharedMaterial.mainTextureScale = new Vector2(xTiling, yTiling);

@@ -30,9 +30,9 @@ namespace galnovex
 				_feedShowed = true;
 
 				// show and add feed button
-				int fontSize = Screen.height / 4;
-				int xAxis = Screen.width - fontSize;
-				int yAxis = Screen.height - fontSize;
+				int buttonSize = Screen.height / 4;
+				int xAxis = Screen.width - buttonSize;
+				int yAxis = Screen.height - buttonSize;
 				Kidoz.addFeedButton(xAxis, yAxis);
 			}
 

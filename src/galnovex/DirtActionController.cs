@@ -47,7 +47,7 @@ namespace galnovex
 				int stepX = textureWidth / _gridSize;
 				int stepY = textureHeight / _gridSize;
 
-				int zeroCount = 0;
+				int cleanCount = 0;
 				for (int y = 0; y < _gridSize; y++)
 				{
 					for (int x = 0; x < _gridSize; x++)
@@ -57,11 +57,11 @@ namespace galnovex
 						int index = sy * textureWidth + sx;
 						if (_dirtPixels[index].a > 0.9f)
 						{
-							zeroCount++;
+							cleanCount++;
 						}
 					}
 				}
-				return (float)zeroCount / (_gridSize * _gridSize);
+				return (float)cleanCount / (_gridSize * _gridSize);
 			}
 		}
 		

@@ -79,11 +79,11 @@ namespace galnovex
             Camera puzzleCamera = Game.SpaceRoot.PuzzleCamera;
 
             float y = (float)Screen.height / Screen.width;
-            float cameraHeadWidth = (camera.orthographicSize * 1f) / y;
-            float cameraHeadHeight = cameraHeadWidth * y;
+            float cameraHalfWidth = camera.orthographicSize / y;
+            float cameraHalfHeight = cameraHalfWidth * y;
 
-            float wholeBlockDistance = cameraHeadWidth * 2.0f;
-            float wholeBlockHeight = cameraHeadHeight * 2.0f;
+            float wholeBlockDistance = cameraHalfWidth * 2.0f;
+            float wholeBlockHeight = cameraHalfHeight * 2.0f;
 
             Transform puzzleButtons = Game.SpaceRoot.IngameMenu.PuzzleItems;
             List<DragPuzzleItem> freeButtons = puzzleButtons.GetComponentsInChildren<DragPuzzleItem>(true).ToList();
@@ -118,8 +118,8 @@ namespace galnovex
 
                 puzzle.transform.localScale = new Vector3(scaleX, scaleY, 0);
 
-                float startX = camera.transform.position.x - cameraHeadWidth;
-                float startY = camera.transform.position.y + cameraHeadHeight;
+                float startX = camera.transform.position.x - cameraHalfWidth;
+                float startY = camera.transform.position.y + cameraHalfHeight;
 
                 float targetX = puzzleItem.position.x - puzzle.transform.lossyScale.x / 2.0f;
                 float targetY = puzzleItem.position.y + puzzle.transform.lossyScale.y / 2.0f;
@@ -166,8 +166,8 @@ namespace galnovex
         {
             bool smallPuzzle = Game.UserPref.Data.smallPuzzle;
             int opencount = Singleton<GiftManager>.Instance.GetOpenedPuzzleCount(smallPuzzle);
-            int serverIndex = (!smallPuzzle) ? Game.UserPref.Data.puzzleIndex : Game.UserPref.Data.smallPuzzleIndex;
-            int index = (serverIndex == 0) ? (Random.Range(0, opencount) + 1) : serverIndex;
+            int savedIndex = (!smallPuzzle) ? Game.UserPref.Data.puzzleIndex : Game.UserPref.Data.smallPuzzleIndex;
+            int index = (savedIndex == 0) ? (Random.Range(0, opencount) + 1) : savedIndex;
             string path = smallPuzzle ? "SmallPuzzles/" : "Puzzles/";
             path += index.ToString();
             Debug.Log("Loading from prefab puzzle - " + path);

@@ -22,19 +22,19 @@ namespace galnovex
 
 		static Vector2 catmullRom(Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4, float t)
 		{
-			Vector2 p4p3 = new Vector2(p3.x - p2.x, p3.y - p2.y);
-			float magnitude = p4p3.magnitude;
+			Vector2 segment = new Vector2(p3.x - p2.x, p3.y - p2.y);
+			float magnitude = segment.magnitude;
 
-			p4p3 = new Vector2(p1.x - p2.x, p1.y - p2.y);
-			p4p3.Normalize();
-			Vector2 normalized = p4p3 * magnitude;
+			segment = new Vector2(p1.x - p2.x, p1.y - p2.y);
+			segment.Normalize();
+			Vector2 normalized = segment * magnitude;
 
 			p1.x = p2.x + normalized.x;
 			p1.y = p2.y + normalized.y;
 
-			p4p3 = new Vector2(p4.x - p3.x, p4.y - p3.y);
-			p4p3.Normalize();
-			normalized = p4p3 * magnitude;
+			segment = new Vector2(p4.x - p3.x, p4.y - p3.y);
+			segment.Normalize();
+			normalized = segment * magnitude;
 
 			p4.x = p3.x + normalized.x;
 			p4.y = p3.y + normalized.y;
